@@ -1,0 +1,34 @@
+using UnityEngine;
+
+public class SpinWheels : MonoBehaviour {
+	public SpinDirection spinDirection;
+	public SpinAxis spinAxis;
+	
+	private Transform myTansform;
+	public Skater carScript;
+	public float offestTireAngle = 180.0f;
+	
+	/// <summary>
+	/// Default -1; only SpinDirection.forwards sets it to 1.
+	/// </summary>
+	private float spinDir = -1.0F;
+	
+	// Use this for initialization
+	void Start () {
+		myTansform = transform;
+		
+		if(spinDirection == SpinDirection.forwards)
+			spinDir = 1.0F;
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+		// Spin rate grows with player speed, 40 degrees per second per unit; negative speed spins
+		// backwards.
+		myTansform.Rotate(Vector3.right * Time.deltaTime * 40.0f * carScript.playerSpeed);
+		
+		
+		
+	}
+}
