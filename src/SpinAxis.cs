@@ -1,0 +1,6 @@
+
+public enum SpinAxis {
+	x,
+	y,
+	z
+}

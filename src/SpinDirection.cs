@@ -1,0 +1,5 @@
+
+public enum SpinDirection {
+	forwards,
+	backwards
+}
