@@ -16,12 +16,13 @@ public class Collectable : HitAble {
 		DarkTonic.MasterAudio.MasterAudio.PlaySound(hitSoundToPlay);	
 	}
     /// <summary>
-    /// Hides the base method; shows the effect but never deactivates the object.
+    /// Hides the base method; shows the effect, then deactivates the object after five seconds.
     /// </summary>
     public IEnumerator WaitAndDeactivate()
     {
 		effect.SetActive (true);
         beenHit = true;
         yield return new WaitForSeconds(5);
+        gameObject.SetActive (false);
     }
 }

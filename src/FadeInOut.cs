@@ -12,6 +12,12 @@ public class FadeInOut : MonoBehaviour {
 		FadeImg = GameObject.Find ("Fade").GetComponent<UnityEngine.UI.Image>();
 	}
 
+    void Update ()
+    {
+        if (sceneStarting)
+            StartScene();
+    }
+
     void FadeToClear ()
     {
         // Lerp the colour of the texture between itself and transparent.

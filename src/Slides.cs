@@ -5,6 +5,7 @@ public class Slides : MonoBehaviour {
 	private bool doingTrick = false;
 	// Use this for initialization
 	void Awake () {
+		rigid = GetComponent<Rigidbody>();
 	}
 	void Start () {
 		

@@ -49,14 +49,16 @@ public class UIHelper : MonoBehaviour
     }
 
     /// <summary>
-    /// Callers check showingInfoToo before starting this, but nothing here sets it, so overlapping
-    /// messages can cut each other short.
+    /// Callers check showingInfoToo before starting this; it is true while the message shows, so
+    /// overlapping messages do not cut each other short.
     /// </summary>
     public IEnumerator ShowInfoToo(string theText)
     {
+        showingInfoToo = true;
         MasterAudio.PlaySound("Points");
         infoToo.text = theText;
         yield return new WaitForSeconds(2f);
         infoToo.text = string.Empty;
+        showingInfoToo = false;
     }
 }

@@ -33,10 +33,11 @@ public class UIManager : MonoBehaviour {
 
 	}
 	/// <summary>
-	/// Each call starts another hide timer, so an earlier timer can clear a newer message early.
+	/// Each call restarts the hide timer, so an earlier timer cannot clear a newer message early.
 	/// </summary>
 	public void ShowInfo(string text){
 		infoLabel.text = text;
+		StopCoroutine ("HideInfo");
 		StartCoroutine ("HideInfo");
 	}
 
