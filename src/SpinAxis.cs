@@ -1,4 +1,3 @@
-
 public enum SpinAxis {
 	x,
 	y,

@@ -1,4 +1,3 @@
-
 public enum SpinDirection {
 	forwards,
 	backwards

@@ -1,4 +1,3 @@
-
 /// <summary>
 /// Build settings. This is the free build: nothing here makes it the bought one.
 /// </summary>
