@@ -83,7 +83,7 @@ namespace UnityEngine {
 				to.y = under.point.y;
 			transform.position = to;
 			velocity = (to - from) / Time.deltaTime;
-			IEnumerable<Collider> touched = Physics.Boxes ().Where (b => !b.isTrigger && b != under.collider && Physics.Overlap (this, b));
+			IEnumerable<Collider> touched = Object.FindObjectsOfType<BoxCollider> ().Where (b => !b.isTrigger && b != under.collider && Physics.Overlap (this, b));
 			if (isGrounded)
 				touched = touched.Prepend (under.collider);
 			foreach (Collider box in touched.ToArray ())
@@ -137,15 +137,13 @@ namespace UnityEngine {
 		internal static bool Cast (Ray ray, float maxDistance, out RaycastHit hitInfo)
 		{
 			hitInfo = default;
-			foreach (BoxCollider box in Boxes ())
+			foreach (BoxCollider box in Object.FindObjectsOfType<BoxCollider> ())
 				if (!box.isTrigger && box.Raycast (ray, out float distance, out Vector3 normal) && distance <= maxDistance) {
 					maxDistance = distance;
 					hitInfo = new RaycastHit { point = ray.origin + ray.direction * distance, normal = normal, distance = distance, collider = box };
 				}
 			return hitInfo.collider != null;
 		}
-
-		internal static IEnumerable<BoxCollider> Boxes () => Engine.objects.Where (go => go.activeInHierarchy).SelectMany (go => go.components.OfType<BoxCollider> ());
 
 		internal static bool Overlap (Collider a, Collider b)
 		{
@@ -172,7 +170,7 @@ namespace UnityEngine {
 				if (body && !body.isKinematic)
 					go.transform.position += body.velocity * Time.deltaTime;
 				foreach (Collider a in go.components.OfType<Collider> ().ToArray ())
-					foreach (BoxCollider b in Boxes ().ToArray ()) {
+					foreach (BoxCollider b in Object.FindObjectsOfType<BoxCollider> ()) {
 						bool trigger = a.isTrigger || b.isTrigger;
 						if (b.gameObject == go || !trigger && !body || now.Contains ((b, a)) || !Overlap (a, b))
 							continue;
