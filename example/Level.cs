@@ -72,6 +72,8 @@ public static class Level {
 
 		GameObject rider = Make ("SkaterController", Vector3.zero);
 		rider.AddComponent<CharacterController> ();
+		// The rail zone's slide moves the rider by its body.
+		rider.AddComponent<Rigidbody> ().isKinematic = true;
 		Animator animator = rider.AddComponent<Animator> ();
 		rider.AddComponent<SkaterInput> ();
 		SkaterAnimation skaterAnimation = biker ? rider.AddComponent<BikerAnimation> () : rider.AddComponent<SkaterAnimation> ();
@@ -136,7 +138,9 @@ public static class Level {
 		collectable.hitSoundToPlay = "Collect";
 		collectable.effect = Inactive ("Sparkle", board.transform);
 		Box ("Cone", new Vector3 (16, 0.5f, 0), new Vector3 (1, 1, 1), "Death");
-		Box ("RailZone", new Vector3 (0, 1, -12), new Vector3 (4, 2, 8), trigger: true).AddComponent<SliderJump> ().toPoint = Make ("RailZoneEnd", new Vector3 (0, 0, -16)).transform;
+		SliderJump railZone = Box ("RailZone", new Vector3 (0, 1, -12), new Vector3 (4, 2, 8), trigger: true).AddComponent<SliderJump> ();
+		railZone.toPoint = Make ("RailZoneEnd", new Vector3 (0, 0, -16)).transform;
+		railZone.ignoreAngleMin = 45;
 		Box ("Barrier", new Vector3 (0, 1, -30), new Vector3 (20, 2, 1), trigger: true).AddComponent<BarrierTrigger> ();
 		Box ("SpeedUp", new Vector3 (20, 0.5f, 39), new Vector3 (1, 1, 1), "SpeedUp");
 		GameObject slide = Box ("Slide", new Vector3 (20, 0.5f, 39.99f), new Vector3 (1, 1, 1));

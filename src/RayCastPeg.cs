@@ -10,7 +10,7 @@ public class RayCastPeg : MonoBehaviour {
 		skater = GameObject.Find ("SkaterController").GetComponent<Skater>();	
 	}
 	
-	void Updates () {
+	void Update () {
 		
 		RaycastHit hit;	
 		Debug.DrawRay (transform.position, (-transform.up)/2.0f, Color.green);
@@ -25,7 +25,9 @@ public class RayCastPeg : MonoBehaviour {
 		{
 			
 			if (hit.collider.CompareTag("Slider")){
-				skater.BalanceMode();
+				if (!wasGrinding){
+					skater.BalanceMode();
+				}
 				skater.skaterAnimation.SetAnimByString ("Grind",true);
 				grindEffect.SetActive (true);
 				wasGrinding = true;

@@ -225,7 +225,7 @@ public class Skater : MonoBehaviour
         if (!halfPipeUp && !trickUp)
         {
             float lean = steer * -10f;
-            Quaternion to = Quaternion.Euler(skater.localRotation.x, skater.localRotation.y, lean);
+            Quaternion to = Quaternion.Euler(skater.localEulerAngles.x, skater.localEulerAngles.y, lean);
             skater.localRotation = Quaternion.Slerp(skater.localRotation, to, Time.deltaTime * 1f);
             myTrans.Rotate(0f, steer * (float)playerRotationSpeed * Time.deltaTime, 0f);
         }
@@ -256,13 +256,13 @@ public class Skater : MonoBehaviour
         else
         {
             skateLoopAudioSound.volume = 0.75f;
-            // Below 0.4 speed the rider is snapped to a stop so the decay in SlowDown does not
-            // creep forever.
-            if (Mathf.Abs(playerSpeed) <= 0.4f)
-            {
-                playerSpeed = 0f;
-                skateLoopAudioSound.Stop();
-            }
+        }
+        // Below 0.4 speed a grounded rider is snapped to a stop so the decay in SlowDown does not
+        // creep forever.
+        if (skaterController.isGrounded && Mathf.Abs(playerSpeed) <= 0.4f)
+        {
+            playerSpeed = 0f;
+            skateLoopAudioSound.Stop();
         }
         if (playerSpeed > (float)maxSpeed)
         {
@@ -487,10 +487,14 @@ public class Skater : MonoBehaviour
 
     /// <summary>
     /// Hides the rider model and drops a ragdoll at its pose. The reset coroutine later removes the
-    /// ragdoll and restores control.
+    /// ragdoll and restores control. A second crash before that reset does nothing.
     /// </summary>
     private void Fall()
     {
+        if (hasFallen)
+        {
+            return;
+        }
         skater.forward = myTrans.forward;
         hasFallen = true;
         skateLoopAudioSound.Stop();

@@ -32,13 +32,14 @@ public class SliderJump : MonoBehaviour {
 		skater.score+=3;
 	}
 
-    void OnTriggerEnters(Collider other)
+    void OnTriggerEnter(Collider other)
     {
         Vector3 player = other.transform.position - transform.position;
         // Angle between the rail's forward and the direction to the collider; biggerThan picks
         // which side of ignoreAngleMin starts a slide.
         float daAngle = Vector3.Angle(player,transform.forward);
 		if (!sliding){
+		  r = other.attachedRigidbody;
 		  if (biggerThan){	
 			if (daAngle>ignoreAngleMin){
          		StartCoroutine ("DoSlide");

@@ -24,9 +24,10 @@ public class SpinWheels : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		
-		// Spin rate grows with player speed, 40 degrees per second per unit; negative speed spins
-		// backwards.
-		myTansform.Rotate(Vector3.right * Time.deltaTime * 40.0f * carScript.playerSpeed);
+		// Spin rate grows with player speed, 40 degrees per second per unit, about the chosen axis;
+		// negative speed or a backwards wheel spins backwards.
+		Vector3 axis = spinAxis == SpinAxis.x ? Vector3.right : spinAxis == SpinAxis.y ? Vector3.up : Vector3.forward;
+		myTansform.Rotate(axis * Time.deltaTime * 40.0f * carScript.playerSpeed * spinDir);
 		
 		
 		

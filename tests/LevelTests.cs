@@ -266,9 +266,12 @@ public class LevelTests {
 		Play ();
 		Image fade = GameObject.Find ("Fade").GetComponent<Image> ();
 		Run (3);
+		// Both manuals at a standstill: two crashes in one frame, one ragdoll.
 		Press ("ManualToe");
+		Press ("ManualHeel");
 		Engine.Step ();
 		Release ("ManualToe");
+		Release ("ManualHeel");
 		Assert.True (skater.hasFallen);
 		Assert.False (skater.skater.gameObject.activeSelf);
 		Assert.NotNull (GameObject.Find ("Ragdoll(Clone)"));
@@ -404,9 +407,10 @@ public class LevelTests {
 	}
 
 	[Fact]
-	public void RailZoneScoresBarrierTurnsRiderAndSpeedUpPushesTheSlide ()
+	public void RailZoneScoresAndSlidesTheRiderBarrierTurnsItAndSpeedUpPushesTheSlide ()
 	{
 		Play ();
+		Rigidbody body = skater.GetComponent<Rigidbody> ();
 		Steer (1, 2);
 		Axis ("Vertical", 1);
 		Assert.True (RunUntil (() => skater.score > 0, 2));
@@ -414,6 +418,8 @@ public class LevelTests {
 		Run (0.3f);
 		Assert.True (skater.score > score);
 		Assert.Equal (" * Grind * ", skater.tricksString);
+		Assert.True (RunUntil (() => !body.isKinematic, 1.5f));
+		Assert.InRange (skater.transform.position.z, -17, -14);
 		Assert.True (RunUntil (() => skater.transform.forward.z > 0.9f, 3));
 		Assert.True (GameObject.Find ("Slide").transform.position.z > 41);
 	}
@@ -472,5 +478,7 @@ public class LevelTests {
 		Assert.True (animation.IsDoingATrick ());
 		Run (0.15f);
 		Assert.False (animation.IsDoingATrick ());
+		animation.StartCoroutine (animation.DoPopShoveIt ());
+		Assert.True (skater.GetComponent<Animator> ().GetBool ("PopShoveIt"));
 	}
 }
