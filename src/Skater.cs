@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using DarkTonic.MasterAudio;
 using UnityEngine;
@@ -186,7 +185,7 @@ public class Skater : MonoBehaviour
         {
             SpeedUp();
         }
-        if ((bool)skaterAnimation)
+        if (skaterAnimation)
         {
             skaterAnimation.SetDuckAnimation(Mathf.Abs(dotAngle));
         }
@@ -227,11 +226,11 @@ public class Skater : MonoBehaviour
             float lean = steer * -10f;
             Quaternion to = Quaternion.Euler(skater.localEulerAngles.x, skater.localEulerAngles.y, lean);
             skater.localRotation = Quaternion.Slerp(skater.localRotation, to, Time.deltaTime * 1f);
-            myTrans.Rotate(0f, steer * (float)playerRotationSpeed * Time.deltaTime, 0f);
+            myTrans.Rotate(0f, steer * playerRotationSpeed * Time.deltaTime, 0f);
         }
         else
         {
-            float airTurn = steer * (float)playerRotationSpeed * (float)inAirRotationMultiplier * Time.deltaTime;
+            float airTurn = steer * playerRotationSpeed * inAirRotationMultiplier * Time.deltaTime;
             // Absolute value means turning left then right still adds up; 90 degrees each way
             // counts as 180.
             pipeRotation += Mathf.Abs(airTurn);
@@ -264,7 +263,7 @@ public class Skater : MonoBehaviour
             playerSpeed = 0f;
             skateLoopAudioSound.Stop();
         }
-        if (playerSpeed > (float)maxSpeed)
+        if (playerSpeed > maxSpeed)
         {
             playerSpeed = maxSpeed;
         }
@@ -300,7 +299,7 @@ public class Skater : MonoBehaviour
                 // Spin is rounded to whole half turns: 290 degrees rounds to 2, giving twice the
                 // trick's points and the label 360.
                 float halfTurns = Mathf.Round(pipeRotation / 180f);
-                int trickPoints = (int)((float)oneEightyTrick.points * halfTurns);
+                int trickPoints = (int)(oneEightyTrick.points * halfTurns);
                 score += trickPoints;
                 MasterAudio.PlaySound("Points");
                 tricksString += " -- " + oneEightyTrick.trickText + " " + 180f * halfTurns + " --  " + trickPoints + " points!!!";
@@ -368,7 +367,7 @@ public class Skater : MonoBehaviour
             else if (pipeRotation > oneEightyTrick.rotation.z * oneEightyTrick.dotAngle)
             {
                 float halfTurns = Mathf.Round(pipeRotation / 180f);
-                int trickPoints = (int)((float)oneEightyTrick.points * halfTurns);
+                int trickPoints = (int)(oneEightyTrick.points * halfTurns);
                 score += trickPoints;
                 MasterAudio.PlaySound("Points");
                 tricksString += " -- " + oneEightyTrick.trickText + " " + 180f * halfTurns + " --  " + trickPoints + " points!!!";
@@ -403,8 +402,8 @@ public class Skater : MonoBehaviour
                 BalanceMode();
                 tempGrindScore = 0f;
             }
-            skaterAnimation.SetAnimByString("Grind", flag: true);
-            grindEffect.SetActive(value: true);
+            skaterAnimation.SetAnimByString("Grind", true);
+            grindEffect.SetActive(true);
             isGrinding = true;
             isDoingTrick = true;
             camPos.SetGrindPosition();
@@ -420,8 +419,8 @@ public class Skater : MonoBehaviour
             if (isGrinding)
             {
                 BalanceMode();
-                skaterAnimation.SetAnimByString("Grind", flag: false);
-                grindEffect.SetActive(value: false);
+                skaterAnimation.SetAnimByString("Grind", false);
+                grindEffect.SetActive(false);
                 isGrinding = false;
                 isDoingTrick = false;
                 camPos.SetHomePosition();
@@ -499,8 +498,8 @@ public class Skater : MonoBehaviour
         hasFallen = true;
         skateLoopAudioSound.Stop();
         trickAudio.PlayOneShot(fallSound);
-        skater.gameObject.SetActive(value: false);
-        skaterCrashDollInstant = UnityEngine.Object.Instantiate(skaterCrashRag, skater.position, skater.rotation);
+        skater.gameObject.SetActive(false);
+        skaterCrashDollInstant = Instantiate(skaterCrashRag, skater.position, skater.rotation);
         StartCoroutine(iResetAfterFall());
     }
 
@@ -535,7 +534,7 @@ public class Skater : MonoBehaviour
             tricksString = staleGrab.trickText + " " + scoreThisTrick + " points!";
             if (!staleGrab.doingTrick)
             {
-                skaterAnimation.SetAnimByString("StaleGrab", flag: true);
+                skaterAnimation.SetAnimByString("StaleGrab", true);
             }
             staleGrab.doingTrick = true;
             isDoingTrick = true;
@@ -546,7 +545,7 @@ public class Skater : MonoBehaviour
             score += scoreThisTrick;
             scoreThisTrick = 0;
             staleGrab.doingTrick = false;
-            skaterAnimation.SetAnimByString("StaleGrab", flag: false);
+            skaterAnimation.SetAnimByString("StaleGrab", false);
         }
         // Runs after the branches above, so a grab still held on touchdown ends in a crash instead
         // of banking.
@@ -572,7 +571,7 @@ public class Skater : MonoBehaviour
             tricksString = manualToe.trickText + " " + scoreThisTrick + " points!";
             if (!manualToe.doingTrick)
             {
-                skaterAnimation.SetAnimByString("ManualToe", flag: true);
+                skaterAnimation.SetAnimByString("ManualToe", true);
             }
             manualToe.doingTrick = true;
             isDoingTrick = true;
@@ -583,10 +582,10 @@ public class Skater : MonoBehaviour
             score += scoreThisTrick;
             scoreThisTrick = 0;
             manualToe.doingTrick = false;
-            skaterAnimation.SetAnimByString("ManualToe", flag: false);
+            skaterAnimation.SetAnimByString("ManualToe", false);
         }
         // A manual held below speed 1 crashes and loses the points it had built up.
-        if (input.manualToe && manualToe.doingTrick && skaterController.isGrounded && (double)playerSpeed < 1.0)
+        if (input.manualToe && manualToe.doingTrick && skaterController.isGrounded && playerSpeed < 1f)
         {
             isDoingTrick = false;
             manualToe.doingTrick = false;
@@ -607,7 +606,7 @@ public class Skater : MonoBehaviour
             tricksString = manualHeel.trickText + " " + scoreThisTrick + " points!";
             if (!manualHeel.doingTrick)
             {
-                skaterAnimation.SetAnimByString("ManualHeel", flag: true);
+                skaterAnimation.SetAnimByString("ManualHeel", true);
             }
             manualHeel.doingTrick = true;
             isDoingTrick = true;
@@ -618,9 +617,9 @@ public class Skater : MonoBehaviour
             score += scoreThisTrick;
             scoreThisTrick = 0;
             manualHeel.doingTrick = false;
-            skaterAnimation.SetAnimByString("ManualHeel", flag: false);
+            skaterAnimation.SetAnimByString("ManualHeel", false);
         }
-        if (input.manualHeel && manualHeel.doingTrick && skaterController.isGrounded && (double)playerSpeed < 1.0)
+        if (input.manualHeel && manualHeel.doingTrick && skaterController.isGrounded && playerSpeed < 1f)
         {
             isDoingTrick = false;
             manualHeel.doingTrick = false;
@@ -670,7 +669,7 @@ public class Skater : MonoBehaviour
         if (input.frontFlip && !skaterController.isGrounded && !isDoingTrick)
         {
             isDoingTrick = true;
-            skaterAnimation.SetAnimByString("FrontFlip", flag: true);
+            skaterAnimation.SetAnimByString("FrontFlip", true);
             tricksString = tricksString + " -- " + frontFlip.trickText + " + " + frontFlip.points;
             StartCoroutine(iResetTrick());
             int points = frontFlip.points;
@@ -683,7 +682,7 @@ public class Skater : MonoBehaviour
         if (input.backFlip && !skaterController.isGrounded && !isDoingTrick)
         {
             isDoingTrick = true;
-            skaterAnimation.SetAnimByString("BackFlip", flag: true);
+            skaterAnimation.SetAnimByString("BackFlip", true);
             StartCoroutine(iResetTrick());
             tricksString = tricksString + " -- " + backFlip.trickText + " + " + backFlip.points;
             int points = backFlip.points;
@@ -704,14 +703,14 @@ public class Skater : MonoBehaviour
     public void ResetAfterFall()
     {
         hasFallen = false;
-        UnityEngine.Object.Destroy(skaterCrashDollInstant.gameObject);
-        skater.gameObject.SetActive(value: true);
+        Destroy(skaterCrashDollInstant.gameObject);
+        skater.gameObject.SetActive(true);
         if (isGrinding)
         {
-            base.transform.position = playerStartPos;
+            transform.position = playerStartPos;
             BalanceMode();
-            skaterAnimation.SetAnimByString("Grind", flag: false);
-            grindEffect.SetActive(value: false);
+            skaterAnimation.SetAnimByString("Grind", false);
+            grindEffect.SetActive(false);
             isGrinding = false;
             isDoingTrick = false;
             camPos.SetHomePosition();
@@ -735,7 +734,7 @@ public class Skater : MonoBehaviour
     private void RotateToNormal()
     {
         Ray ray = new Ray(myTrans.position + Vector3.up, -Vector3.up);
-        RaycastHit hitInfo = default(RaycastHit);
+        RaycastHit hitInfo;
         if (Physics.Raycast(ray, out hitInfo, 120f))
         {
             playerRight = Vector3.Cross(hitInfo.normal, myTrans.forward);

@@ -45,7 +45,7 @@ public class SkaterAnimation : MonoBehaviour
 
     public void SetOllieDown()
     {
-        animator.SetBool("OllieDown", value: true);
+        animator.SetBool("OllieDown", true);
     }
 
     public void SetOllieDown(bool isDown)
@@ -69,7 +69,7 @@ public class SkaterAnimation : MonoBehaviour
     /// </summary>
     public void SetAnimByString(string name)
     {
-        animator.SetBool(name, value: true);
+        animator.SetBool(name, true);
     }
 
     public void SetLayerMaskByLayerNumber(int num, float weight)
@@ -80,14 +80,14 @@ public class SkaterAnimation : MonoBehaviour
     public IEnumerator DoOllie()
     {
         isDoingATrick = true;
-        animator.SetBool("OllieDown", value: false);
-        animator.SetBool("OllieUp", value: true);
+        animator.SetBool("OllieDown", false);
+        animator.SetBool("OllieUp", true);
         // Layer 1 is weighted in for the ollie and back out after 0.7 s. The half-pipe code in
         // Skater also drives this layer.
         animator.SetLayerWeight(1, 1f);
         yield return new WaitForSeconds(0.7f);
         animator.SetLayerWeight(1, 0f);
-        animator.SetBool("OllieUp", value: false);
+        animator.SetBool("OllieUp", false);
         isDoingATrick = false;
     }
 

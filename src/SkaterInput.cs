@@ -35,7 +35,7 @@ public class SkaterInput : MonoBehaviour
         horizontalInput = CrossPlatformInputManager.GetAxis("Horizontal");
         // Vertical input ramps toward the stick instead of jumping to it: full tilt reaches 1
         // after 0.5 s. Releasing the stick resets it to zero at once.
-        if ((double)CrossPlatformInputManager.GetAxis("Vertical") == 0.0)
+        if (CrossPlatformInputManager.GetAxis("Vertical") == 0f)
         {
             verticalInput = 0f;
         }

@@ -40,11 +40,11 @@ public class UIHelper : MonoBehaviour
     {
         if (balanceSlider.activeSelf)
         {
-            balanceSlider.SetActive(value: false);
+            balanceSlider.SetActive(false);
         }
         else
         {
-            balanceSlider.SetActive(value: true);
+            balanceSlider.SetActive(true);
         }
     }
 
