@@ -15,10 +15,10 @@ public class HerdSpawn : MonoBehaviour {
 		// each point is removed once used, so no two herds share a point.
 		int number = Random.Range(1,spawnPoints.Length);
 		for (int i=0; i<number; i++){
-			int SP = Random.Range(0,SpawnPointsReduced.Count);
-			GameObject hsp = SpawnPointsReduced[SP];
-			Instantiate(herds[Random.Range(0,herds.Count)],hsp.transform.position,hsp.transform.rotation);
-			SpawnPointsReduced.RemoveAt(SP);
+			int index = Random.Range(0,SpawnPointsReduced.Count);
+			GameObject spawnPoint = SpawnPointsReduced[index];
+			Instantiate(herds[Random.Range(0,herds.Count)],spawnPoint.transform.position,spawnPoint.transform.rotation);
+			SpawnPointsReduced.RemoveAt(index);
 		}
 	}
 	

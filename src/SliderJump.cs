@@ -9,8 +9,8 @@ public class SliderJump : MonoBehaviour {
 	/// </summary>
 	private static bool canSlide;
 	private static bool sliding = false;
-	private ParticleEmitter p;
-	private Rigidbody r;
+	private ParticleEmitter particles;
+	private Rigidbody body;
 	public float upForce = 3000.0f;
 	
 	public Transform toPoint;
@@ -34,18 +34,18 @@ public class SliderJump : MonoBehaviour {
 
     void OnTriggerEnter(Collider other)
     {
-        Vector3 player = other.transform.position - transform.position;
+        Vector3 toOther = other.transform.position - transform.position;
         // Angle between the rail's forward and the direction to the collider; biggerThan picks
         // which side of ignoreAngleMin starts a slide.
-        float daAngle = Vector3.Angle(player,transform.forward);
+        float angle = Vector3.Angle(toOther,transform.forward);
 		if (!sliding){
-		  r = other.attachedRigidbody;
+		  body = other.attachedRigidbody;
 		  if (biggerThan){	
-			if (daAngle>ignoreAngleMin){
+			if (angle>ignoreAngleMin){
          		StartCoroutine ("DoSlide");
 			}	
 		  } else {
-			if (daAngle<ignoreAngleMin){
+			if (angle<ignoreAngleMin){
          		StartCoroutine ("DoSlide");
 			}	
 		  }				
@@ -61,16 +61,16 @@ public class SliderJump : MonoBehaviour {
     IEnumerator DoSlide()
     {
         sliding = true;
-		r.isKinematic = true;
+		body.isKinematic = true;
 		Vector3 midPoint = (transform.position + toPoint.position)/2.0f;
 		if (Random.value>0.5f){
-			r.DOMove(midPoint, 1.3f, false);	
+			body.DOMove(midPoint, 1.3f, false);	
 		} else {
-			r.DOMove(toPoint.position, 1.3f, false);
+			body.DOMove(toPoint.position, 1.3f, false);
 		}
         yield return new WaitForSeconds(1.35f);
-		r.isKinematic = false;
-		r.AddRelativeForce(Vector3.forward*50);
+		body.isKinematic = false;
+		body.AddRelativeForce(Vector3.forward*50);
         yield return new WaitForSeconds(5.0f);
 		sliding = false;
     }

@@ -4,7 +4,7 @@ public class SpinWheels : MonoBehaviour {
 	public SpinDirection spinDirection;
 	public SpinAxis spinAxis;
 	
-	private Transform myTansform;
+	private Transform myTransform;
 	public Skater carScript;
 	public float offestTireAngle = 180.0f;
 	
@@ -15,7 +15,7 @@ public class SpinWheels : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		myTansform = transform;
+		myTransform = transform;
 		
 		if(spinDirection == SpinDirection.forwards)
 			spinDir = 1.0F;
@@ -27,7 +27,7 @@ public class SpinWheels : MonoBehaviour {
 		// Spin rate grows with player speed, 40 degrees per second per unit, about the chosen axis;
 		// negative speed or a backwards wheel spins backwards.
 		Vector3 axis = spinAxis == SpinAxis.x ? Vector3.right : spinAxis == SpinAxis.y ? Vector3.up : Vector3.forward;
-		myTansform.Rotate(axis * Time.deltaTime * 40.0f * carScript.playerSpeed * spinDir);
+		myTransform.Rotate(axis * Time.deltaTime * 40.0f * carScript.playerSpeed * spinDir);
 		
 		
 		
