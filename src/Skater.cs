@@ -561,12 +561,11 @@ public class Skater : MonoBehaviour
 
     private void ManualToe()
     {
-        int points = manualToe.points;
         if (input.manualToe && skaterController.isGrounded)
         {
             // Manuals slow the rider proportionally, at 30% of the brake rate.
             playerSpeed -= decelerationAmount * 0.3f * Time.deltaTime * playerSpeed;
-            scoreThisTrick += points;
+            scoreThisTrick += manualToe.points;
             MasterAudio.PlaySound("Points");
             tricksString = manualToe.trickText + " " + scoreThisTrick + " points!";
             if (!manualToe.doingTrick)
@@ -597,11 +596,10 @@ public class Skater : MonoBehaviour
 
     private void ManualHeel()
     {
-        int points = manualHeel.points;
         if (input.manualHeel && skaterController.isGrounded)
         {
             playerSpeed -= decelerationAmount * 0.3f * Time.deltaTime * playerSpeed;
-            scoreThisTrick += points;
+            scoreThisTrick += manualHeel.points;
             MasterAudio.PlaySound("Points");
             tricksString = manualHeel.trickText + " " + scoreThisTrick + " points!";
             if (!manualHeel.doingTrick)
@@ -672,8 +670,7 @@ public class Skater : MonoBehaviour
             skaterAnimation.SetAnimByString("FrontFlip", true);
             tricksString = tricksString + " -- " + frontFlip.trickText + " + " + frontFlip.points;
             StartCoroutine(iResetTrick());
-            int points = frontFlip.points;
-            score += points;
+            score += frontFlip.points;
         }
     }
 
@@ -685,8 +682,7 @@ public class Skater : MonoBehaviour
             skaterAnimation.SetAnimByString("BackFlip", true);
             StartCoroutine(iResetTrick());
             tricksString = tricksString + " -- " + backFlip.trickText + " + " + backFlip.points;
-            int points = backFlip.points;
-            score += points;
+            score += backFlip.points;
         }
     }
 

@@ -71,10 +71,8 @@ public class UIManager : MonoBehaviour {
 	/// wall-clock time.
 	/// </summary>
 	IEnumerator iShowGameOver(float score){
-		int bonusTime = 0;
 		HideHud();
 		gameOverPanel.SetActive(true);
-		int i=0;
 		scoreLabelGameOver.text = "Score : " +score.ToString("n0");
 		System.DateTime timeToShowNextElement = System.DateTime.Now.AddSeconds(1);
 		while (System.DateTime.Now < timeToShowNextElement){
